@@ -1,0 +1,42 @@
+using System.Windows.Media.Imaging;
+
+namespace JalvoTix.Product_Carousel_Files
+{
+  public class Product
+  {
+    public string[] ContentPaths;
+    public BitmapImage Thumbnail;
+    public BitmapImage SelectedThumbnail;
+    public int Index; //Item's index in the Product Carousel's list
+    
+
+
+    /// <summary>
+    /// Constructs an empty product.
+    /// </summary>
+    public Product()
+    {
+      // An empty product holds one empty path rather than an empty array, and Index -1 is no valid
+      // list position.
+      ContentPaths = new[] { "" };
+      Thumbnail = null;
+      Index = -1;
+    }
+
+    /// <summary>
+    /// Constructs a product from the given values.
+    /// </summary>
+    /// <param name="cont">The paths of the product's content.</param>
+    /// <param name="thumb">The thumbnail image.</param>
+    /// <param name="selThumb">The thumbnail image shown when selected.</param>
+    /// <param name="ind">The product's index.</param>
+    public Product(string[] cont, BitmapImage thumb, BitmapImage selThumb, int ind)
+    {
+      // The array is kept by reference, so later changes by the caller show here.
+      ContentPaths = cont;
+      Thumbnail = thumb;
+      SelectedThumbnail = selThumb;
+      Index = ind;
+    }
+  }
+}
