@@ -22,7 +22,7 @@ namespace JalvoTix.Media_Slider_Files
     {
         #region Private Fields
 
-        private readonly string[] VALID_IMAGE_FORMATS = new string[]{".jpg", ".png", ".jpeg", ".bmp", ".tiff", ".gif"};
+        internal static readonly string[] VALID_IMAGE_FORMATS = new string[]{".jpg", ".png", ".jpeg", ".bmp", ".tiff", ".gif"};
         private readonly string[] VALID_VIDEO_FORMATS = new string[]{".wmv", ".wma", ".mp4", ".m4v", ".avi"};
         private readonly Queue<FrameworkElement> UNLOADED_ELEMENTS = new Queue<FrameworkElement>();
         private readonly DispatcherTimer ADD_ELEMENTS_TIMER = new DispatcherTimer() {Interval = TimeSpan.FromMilliseconds(100)};

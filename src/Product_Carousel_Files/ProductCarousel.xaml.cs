@@ -135,7 +135,7 @@ namespace JalvoTix.Product_Carousel_Files
                 if (File.Exists(ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close"))
                 {
                     closeimg = ImageHelperLib.LoadBitmapSafely(new Uri(ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close"), true);
-                    PRODUCTS.Add(new Product(new string[] { ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close" }, closeimg, closeimg, i));
+                    PRODUCTS.Add(new Product(new string[] { ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close" }, closeimg, closeimg, i++));
                 }
 
                 //minimize button

@@ -10,7 +10,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
      {
           private readonly string MY_DIRECTORY;
           private readonly IThumbnailGrid THUMB_INTERFACE;
-          private const string IMAGE_MEDIA_FILTER = ".jpg.png.tiff";
+          internal const string IMAGE_MEDIA_FILTER = ".jpg.png.tiff";
 
           public Thumbnail(IThumbnailGrid itg, string directory)
           {

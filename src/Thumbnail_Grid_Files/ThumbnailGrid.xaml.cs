@@ -339,7 +339,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
                 bool found = false;
 
                 if (fileNames.Length == 0)
-                    break;
+                    continue;
 
                 foreach (string fileName in fileNames)
                 {

@@ -1,0 +1,16 @@
+namespace JalvoTix.Thumbnail_Grid_Files
+{
+     /// <summary>
+     /// What a Thumbnail, the settings view and the selector call on their ThumbnailGrid.
+     /// </summary>
+     public interface IThumbnailGrid
+     {
+          void ShowSelector(string s);
+          void HideSelector();
+          void CreateMediaSlider(string directory, Thumbnail t);
+          void UpdateThumbnailFiles();
+          void UpdateSettings();
+          void ShowEditing();
+          void HideSettings();
+     }
+}
