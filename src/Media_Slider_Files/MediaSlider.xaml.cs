@@ -192,11 +192,14 @@ namespace JalvoTix.Media_Slider_Files
             HideMediaControls();
 
             // Loading waits for Loaded so ActualWidth is known when the column widths are set from
-            // it.
-            Loaded += (sender, args) =>
-                      {
-                          AddMediaFromDirectory(mediaDirectory);
-                      };
+            // it. The handler removes itself, so a control that is loaded again adds nothing twice.
+            RoutedEventHandler addOnFirstLoad = null;
+            addOnFirstLoad = (sender, args) =>
+                             {
+                                 Loaded -= addOnFirstLoad;
+                                 AddMediaFromDirectory(mediaDirectory);
+                             };
+            Loaded += addOnFirstLoad;
 
         }
 
@@ -206,10 +209,13 @@ namespace JalvoTix.Media_Slider_Files
             IntializeProperties();
             InitializeTimerMethods();
             HideMediaControls();
-            Loaded += (sender, args) =>
-                      {
-                          AddSingleFile(file.FullName);
-                      };
+            RoutedEventHandler addOnFirstLoad = null;
+            addOnFirstLoad = (sender, args) =>
+                             {
+                                 Loaded -= addOnFirstLoad;
+                                 AddSingleFile(file.FullName);
+                             };
+            Loaded += addOnFirstLoad;
         }
 
         #endregion Constructors
@@ -488,6 +494,12 @@ namespace JalvoTix.Media_Slider_Files
             {
                 return;
             }
+            // The offset is in pixels of the old width, so it is scaled to the new width and the
+            // same column stays in view.
+            if (e.PreviousSize.Width > 0)
+            {
+                _sliderTarget *= e.NewSize.Width / e.PreviousSize.Width;
+            }
             RefreshMediaSlider();
         }
 
@@ -621,7 +633,12 @@ namespace JalvoTix.Media_Slider_Files
                                    if (!_isAnimating)
                                        return;
 
-                                   MediaGrid.BeginAnimation(TranslateTransform.XProperty, null);
+                                   // The slide stops where it has got to: that offset becomes the
+                                   // target, and a still transform holds it once the animation is
+                                   // removed from the grid's transform.
+                                   _sliderTarget = MediaGrid.RenderTransform.Value.OffsetX;
+                                   MediaGrid.RenderTransform.BeginAnimation(TranslateTransform.XProperty, null);
+                                   MediaGrid.RenderTransform = new TranslateTransform(_sliderTarget, 0);
                                    _isAnimating = false;
                                };
         }
@@ -749,6 +766,7 @@ namespace JalvoTix.Media_Slider_Files
             // Column index now in view. After the snap above the target is a whole multiple of
             // ActualWidth, so the (int) casts below see a whole number.
             double file = (_sliderTarget/ActualWidth)*-1;
+            bool webBrowserInView = false;
 
             foreach (object child in MediaGrid.Children)
             {
@@ -779,12 +797,16 @@ namespace JalvoTix.Media_Slider_Files
                         tempChild.Position = TimeSpan.FromSeconds(.1);
                     }
                 }
-                else if (child is WebBrowser && Grid.GetColumn((WebBrowser)child) == (int)file && WebBrowserFocused != null)
+                else if (child is WebBrowser && Grid.GetColumn((WebBrowser)child) == (int)file)
                 {
-                    WebBrowserFocused(this, new EventArgs());
-                    break;
+                    webBrowserInView = true;
                 }
             }
+
+            // Raised once every video has been paused or played, since a handler may rebuild the
+            // children that the loop above walks.
+            if (webBrowserInView && WebBrowserFocused != null)
+                WebBrowserFocused(this, new EventArgs());
 
             _previousColumnNumber = (int) file;
 
@@ -905,12 +927,13 @@ namespace JalvoTix.Media_Slider_Files
         /// <summary>
         /// MediaElement has no public playback state, so this reads the private
         /// _helper._currentState field by reflection. It relies on those private WPF field names
-        /// and returns MediaState.Manual when either field is not found.
+        /// and returns MediaState.Manual when either field is not found, or when there is no
+        /// MediaElement (an image or web page column is in view).
         /// </summary>
         private static MediaState GetMediaState(MediaElement mediaElement)
         {
             var helperFld = typeof(MediaElement).GetField("_helper", BindingFlags.NonPublic | BindingFlags.Instance);
-            if (helperFld == null)
+            if (helperFld == null || mediaElement == null)
                 return MediaState.Manual;
 
             var helperObj = helperFld.GetValue(mediaElement);

@@ -53,6 +53,9 @@ namespace JalvoTix.Open_Archive_Dialog_Files
             {
                 try
                 {
+                    // Start stays disabled until the new archive has been extracted, since the
+                    // folder of the previous one is deleted below.
+                    FilesLoadedCorrectly = false;
                     LoadingImage.Visibility = Visibility.Visible;
                     await Task.Run(() => Thread.Sleep(100));
                     FilePathBox.Text = openFileDialog.FileName;
@@ -108,8 +111,11 @@ namespace JalvoTix.Open_Archive_Dialog_Files
             {
                 if (Directory.Exists(ExtractDestination))
                 {
-                    // Deletion failures are swallowed and retried until the folder is gone.
-                    while (Directory.Exists(ExtractDestination))
+                    // Deletion failures are swallowed and retried until the folder is gone, at most
+                    // 10 times; the extraction below then throws on any file of the archive that
+                    // is still there.
+                    int attempts = 0;
+                    while (Directory.Exists(ExtractDestination) && attempts++ < 10)
                     {
                         try
                         {

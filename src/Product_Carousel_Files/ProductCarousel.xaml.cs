@@ -117,8 +117,8 @@ namespace JalvoTix.Product_Carousel_Files
                 foreach (string dir in directories)
                 {
                     // Every product folder needs both thumbnails and a Content subfolder. Any
-                    // failure stops the whole load, leaves PRODUCTS partly filled and skips
-                    // TouchCarousel.LoadProducts.
+                    // failure stops the whole load and leaves PRODUCTS partly filled; the carousel
+                    // is still loaded from PRODUCTS below, so both hold the same products.
                     BitmapImage unSelected = new BitmapImage(new Uri(dir + "/UnselectedThumbnail.png"));
                     BitmapImage selected = new BitmapImage(new Uri(dir + "/SelectedThumbnail.png"));
                     DirectoryInfo dirinfo = new DirectoryInfo(dir + "/Content");
@@ -145,13 +145,13 @@ namespace JalvoTix.Product_Carousel_Files
                     minimizeimg = ImageHelperLib.LoadBitmapSafely(new Uri(ContentDirectory + "/LookAndFeel/Buttons/MinimizeButton.minimize"), true);
                     PRODUCTS.Add(new Product(new string[] { ContentDirectory + "/LookAndFeel/Buttons/MinimizeButton.minimize" }, minimizeimg, minimizeimg, i));
                 }
-
-                TouchCarousel.LoadProducts(PRODUCTS);
             }
             catch (Exception e)
             {
                 MessageBox.Show("Error loading the products." + e.Message);
             }
+
+            TouchCarousel.LoadProducts(PRODUCTS);
         }
 
         private void ArrangeCarousel()
@@ -168,12 +168,12 @@ namespace JalvoTix.Product_Carousel_Files
             MediaSlider.ClearSlider();
             if (_orientation.Equals(CarouselOrientation.Vertical))
             {
-                // Star sizing makes only the proportion matter. With ActualWidth 1000 and ratio
-                // 0.3 the columns become 300* and 700*, a 30/70 split.
-                double colOne = ActualWidth * _carouselRatio;
+                // Star sizing makes only the proportion matter. With ratio 0.3 the columns become
+                // 0.3* and 0.7*, a 30/70 split at any width, even before the first layout pass.
+                double colOne = _carouselRatio;
                 ColumnDefinition c1 = new ColumnDefinition() { Width = new GridLength(colOne, GridUnitType.Star) };
                 ProductCarouselGrid.ColumnDefinitions.Add(c1);
-                ColumnDefinition c2 = new ColumnDefinition() { Width = new GridLength(ActualWidth - colOne, GridUnitType.Star) };
+                ColumnDefinition c2 = new ColumnDefinition() { Width = new GridLength(1 - colOne, GridUnitType.Star) };
                 ProductCarouselGrid.ColumnDefinitions.Add(c2);
                 Grid.SetColumn(MediaSlider, 1);
                 Grid.SetRow(MediaSlider, 0);
@@ -188,10 +188,10 @@ namespace JalvoTix.Product_Carousel_Files
             }
             else if (_orientation.Equals(CarouselOrientation.Horizontal))
             {
-                double rowOne = this.ActualHeight * _carouselRatio;
+                double rowOne = _carouselRatio;
                 RowDefinition r1 = new RowDefinition() { Height = new GridLength(rowOne, GridUnitType.Star) };
                 ProductCarouselGrid.RowDefinitions.Add(r1);
-                RowDefinition r2 = new RowDefinition() { Height = new GridLength(this.ActualHeight - rowOne, GridUnitType.Star) };
+                RowDefinition r2 = new RowDefinition() { Height = new GridLength(1 - rowOne, GridUnitType.Star) };
                 ProductCarouselGrid.RowDefinitions.Add(r2);
                 Grid.SetColumn(MediaSlider, 0);
                 Grid.SetRow(MediaSlider, 1);
@@ -206,7 +206,7 @@ namespace JalvoTix.Product_Carousel_Files
             }
             else if (_orientation.Equals(CarouselOrientation.Hidden))
             {
-                ColumnDefinition c = new ColumnDefinition() { Width = new GridLength(this.ActualWidth, GridUnitType.Star) };
+                ColumnDefinition c = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
                 ProductCarouselGrid.ColumnDefinitions.Add(c);
                 Grid.SetColumn(MediaSlider, 0);
                 Grid.SetRow(MediaSlider, 0);
@@ -214,8 +214,9 @@ namespace JalvoTix.Product_Carousel_Files
                 Grid.SetColumn(TouchCarousel, 0);
                 Grid.SetRow(TouchCarousel, 0);
                 TouchCarousel.Orientation = Orientation.Vertical;
-                // In Hidden mode the carousel lives in the overlay grid, whose width
-                // userControl_SizeChanged keeps at ActualWidth times the ratio.
+                // In Hidden mode the carousel lives in the overlay grid, whose width is
+                // ActualWidth times the ratio, set here and kept by userControl_SizeChanged.
+                HideCarouselGrid.Width = ActualWidth * _carouselRatio;
                 HideCarouselGrid.Children.Add(TouchCarousel);
                 HideCarouselGrid.Visibility = Visibility.Visible;
                 // Hidden mode uses a translucent dark background instead of the themed one.

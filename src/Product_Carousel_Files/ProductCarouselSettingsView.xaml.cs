@@ -264,60 +264,69 @@ namespace JalvoTix.Product_Carousel_Files
         //loads the arguments of the passed xml file into the boxes of the settings window.
         public void LoadXml(string xmlFilePath)
         {
-            using (var reader = new XmlTextReader(xmlFilePath))
+            try
             {
-                // Skips the first node, which is the XML declaration written by SaveXml, before
-                // scanning the rest.
-                reader.Read();
-                while (reader.Read())
+                using (var reader = new XmlTextReader(xmlFilePath))
                 {
-                    // Elements are matched by name, so their order does not matter. A missing
-                    // element leaves its box unchanged, and unknown elements are ignored.
-                    switch (reader.Name)
+                    // Skips the first node, which is the XML declaration written by SaveXml, before
+                    // scanning the rest.
+                    reader.Read();
+                    while (reader.Read())
                     {
-                        case "CAROUSEL_WIDTH":
-                            CarouselWidthBox.Text = reader.ReadString();
-                            break;
+                        // Elements are matched by name, so their order does not matter. A missing
+                        // element leaves its box unchanged, and unknown elements are ignored.
+                        switch (reader.Name)
+                        {
+                            case "CAROUSEL_WIDTH":
+                                CarouselWidthBox.Text = reader.ReadString();
+                                break;
                         
-                        case "ORIENTATION":
-                            OrientationBox.Text = reader.ReadString();
-                            break;
+                            case "ORIENTATION":
+                                OrientationBox.Text = reader.ReadString();
+                                break;
                         
-                        case "Y_POS":
-                            YPosBox.Text = reader.ReadString();
-                            break;
+                            case "Y_POS":
+                                YPosBox.Text = reader.ReadString();
+                                break;
                         
-                        case "X_POS":
-                            XPosBox.Text = reader.ReadString();
-                            break;
+                            case "X_POS":
+                                XPosBox.Text = reader.ReadString();
+                                break;
                         
-                        case "IMAGE_MAX_SCALE":
-                            ScaleBox.Text = reader.ReadString();
-                            break;
+                            case "IMAGE_MAX_SCALE":
+                                ScaleBox.Text = reader.ReadString();
+                                break;
                         
-                        case "IMAGE_WIDTH":
-                            WidthBox.Text = reader.ReadString();
-                            break;
+                            case "IMAGE_WIDTH":
+                                WidthBox.Text = reader.ReadString();
+                                break;
                         
-                        case "IMAGE_HEIGHT":
-                            HeightBox.Text = reader.ReadString();
-                            break;
+                            case "IMAGE_HEIGHT":
+                                HeightBox.Text = reader.ReadString();
+                                break;
                         
-                        case "IMAGE_DISTANCE":
-                            DistanceBox.Text = reader.ReadString();
-                            break;
+                            case "IMAGE_DISTANCE":
+                                DistanceBox.Text = reader.ReadString();
+                                break;
                         
-                        case "SCALE_DOWN":
-                            ScaleDownBox.Text = reader.ReadString();
-                            break;
+                            case "SCALE_DOWN":
+                                ScaleDownBox.Text = reader.ReadString();
+                                break;
                         
-                        case "FADE_VALUE":
-                            FadeBox.Text = reader.ReadString();
-                            break;
-                    }
+                            case "FADE_VALUE":
+                                FadeBox.Text = reader.ReadString();
+                                break;
+                        }
                     
+                    }
+                    SettingChanged("", true); // only needs to be here because the Load button doesn't have it's own setting eventhandler.
                 }
-                SettingChanged("", true); // only needs to be here because the Load button doesn't have it's own setting eventhandler.
+            }
+            catch (Exception e)
+            {
+                // A file that is not XML, or a value that does not parse, is reported here and not
+                // thrown; boxes read before the failure keep their new text.
+                MessageBox.Show("There was an error loading the settings from the file. \n" + e.Message);
             }
         }
         //saves the current settings to the passed xml file path

@@ -36,10 +36,10 @@ namespace JalvoTix.Thumbnail_Grid_Files
                     {
                          // The empty-extension check matters because every string contains the
                          // empty string, so files without an extension would otherwise count as
-                         // images.
+                         // images. The added dots let only a whole extension of the filter match.
                          FileInfo fi = new FileInfo(s);
                          // Checks for media files
-                         if(fi.Extension.Length > 0 && IMAGE_MEDIA_FILTER.Contains(fi.Extension.ToLower()))
+                         if(fi.Extension.Length > 0 && (IMAGE_MEDIA_FILTER + ".").Contains(fi.Extension.ToLower() + "."))
                          {
                               hasSetThumb = true;
                               BitmapImage b = new BitmapImage();
@@ -154,9 +154,12 @@ namespace JalvoTix.Thumbnail_Grid_Files
                Image img = (Image)sender;
                img.Opacity = 1.0;
 
+               // A missing slide folder, or one with no files, opens no slideshow.
+               if(!Directory.Exists(MY_DIRECTORY + "/MediaSliderContent"))
+                    return;
+
                // If the folder for media slider images has anything within it
                string[] slides = Directory.GetFiles(MY_DIRECTORY + "/MediaSliderContent");
-               // A slide folder with no files opens no slideshow.
                if(slides.Length == 0)
                     return;
 

@@ -67,12 +67,13 @@ namespace JalvoTix.Thumbnail_Grid_Files
                 ThumbGrid.Background = new SolidColorBrush((Color) convertFromString);
             }
 
-            // Order matters: folders must exist before FillArrays reads them, the screensaver
+            // Order matters: the settings view must exist before CheckForFolders shows the folder
+            // count in it, folders must exist before FillArrays reads them, the screensaver
             // elements must be created before SetSizesAndEvents configures them, and the timers
             // must exist before StartTheTimer starts one.
+            CreateSettings();
             CheckForFolders();
             FillArrays();
-            CreateSettings();
             CreateSelector();
             CreateScreenSaver();
             SetSizesAndEvents();
@@ -347,7 +348,10 @@ namespace JalvoTix.Thumbnail_Grid_Files
                     {
                         var fileInfo = new FileInfo(fileName);
 
-                        if (IMAGE_MEDIA_FILTER.Contains(fileInfo.Extension.ToLower()) == true)
+                        // A dot is added after both, so only a whole extension of the filter
+                        // matches, not a part of one such as ".jp"; a file without extension never
+                        // matches.
+                        if (fileInfo.Extension.Length > 0 && (IMAGE_MEDIA_FILTER + ".").Contains(fileInfo.Extension.ToLower() + ".") == true)
                         {
                             found = true;
 
@@ -529,12 +533,14 @@ namespace JalvoTix.Thumbnail_Grid_Files
 
                 if (Directory.GetDirectories(MEDIA_PATH).Length < ThumbnailGridSettings.Default.NumberOfThumbnails)
                 {
+                    int folderNumber = Directory.GetDirectories(MEDIA_PATH).Length;
                     while (Directory.GetDirectories(MEDIA_PATH).Length < ThumbnailGridSettings.Default.NumberOfThumbnails)
                     {
                         // New folders are named by their position, zero-padded to three digits:
-                        // with 4 existing folders the next is "005". From 1000 on, names get
-                        // longer than three digits.
-                        string newFolder = (Directory.GetDirectories(MEDIA_PATH).Length + 1).ToString();
+                        // with 4 existing folders the next is "005". A name that already exists
+                        // (after a gap in the numbering) is passed over for the next number. From
+                        // 1000 on, names get longer than three digits.
+                        string newFolder = (++folderNumber).ToString();
                         while (newFolder.Length < 3)
                         {
                             newFolder = "0" + newFolder;
@@ -577,6 +583,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
                                     foldersAtRun[Directory.GetDirectories(MEDIA_PATH).Length - 1],
                                     true);
                                 //don't confirm deleting
+                                continue;
                             }
 
                             if ((result == MessageBoxResult.Cancel) || (result == MessageBoxResult.Yes))
@@ -612,8 +619,9 @@ namespace JalvoTix.Thumbnail_Grid_Files
                     Directory.CreateDirectory(directory + "/MediaSliderContent");
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                MessageBox.Show("Problem Creating Folders! \n" + e);
             }
         }
 
@@ -827,7 +835,8 @@ namespace JalvoTix.Thumbnail_Grid_Files
         private void NewScreenSaverImage()
         {
             // Cycles through the images and wraps at the end, e.g. with 3 images: 0, 1, 2, 0.
-            if (_screenSaverCounter == (_screenSaverImages.Count - 1))
+            // The counter also wraps when a reload left fewer images than it counts.
+            if (_screenSaverCounter >= (_screenSaverImages.Count - 1))
             {
                 _screenSaverCounter = 0;
             }

@@ -88,7 +88,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
           private static bool IsThumbnailImage(string file)
           {
                string extension = Path.GetExtension(file).ToLower();
-               return extension.Length > 0 && Thumbnail.IMAGE_MEDIA_FILTER.Contains(extension);
+               return extension.Length > 0 && (Thumbnail.IMAGE_MEDIA_FILTER + ".").Contains(extension + ".");
           }
      }
 }
