@@ -34,12 +34,8 @@ namespace JalvoTix.Thumbnail_Grid_Files
                {
                     if(!hasSetThumb) // First Thumbnailable display item is set as the main thumbnail
                     {
-                         // The empty-extension check matters because every string contains the
-                         // empty string, so files without an extension would otherwise count as
-                         // images. The added dots let only a whole extension of the filter match.
-                         FileInfo fi = new FileInfo(s);
                          // Checks for media files
-                         if(fi.Extension.Length > 0 && (IMAGE_MEDIA_FILTER + ".").Contains(fi.Extension.ToLower() + "."))
+                         if(HasExtensionIn(s, IMAGE_MEDIA_FILTER))
                          {
                               hasSetThumb = true;
                               BitmapImage b = new BitmapImage();
@@ -59,6 +55,18 @@ namespace JalvoTix.Thumbnail_Grid_Files
                     }
                }
           }
+
+          /// <summary>
+          /// True when the file's extension is a whole entry of the filter, e.g. ".png" in
+          /// ".jpg.png.tiff". A part of an entry such as ".jp" does not match, and neither does a
+          /// file without an extension, although every string contains the empty string.
+          /// </summary>
+          internal static bool HasExtensionIn(string file, string filter)
+          {
+               string extension = Path.GetExtension(file).ToLower();
+               return extension.Length > 0 && (filter + ".").Contains(extension + ".");
+          }
+
           private void SetEditing()
           {
                // Blank images no thumb set

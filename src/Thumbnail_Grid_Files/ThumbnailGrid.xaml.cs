@@ -346,12 +346,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
                 {
                     if (found == false)
                     {
-                        var fileInfo = new FileInfo(fileName);
-
-                        // A dot is added after both, so only a whole extension of the filter
-                        // matches, not a part of one such as ".jp"; a file without extension never
-                        // matches.
-                        if (fileInfo.Extension.Length > 0 && (IMAGE_MEDIA_FILTER + ".").Contains(fileInfo.Extension.ToLower() + ".") == true)
+                        if (Thumbnail.HasExtensionIn(fileName, IMAGE_MEDIA_FILTER) == true)
                         {
                             found = true;
 

@@ -87,8 +87,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
           /// </summary>
           private static bool IsThumbnailImage(string file)
           {
-               string extension = Path.GetExtension(file).ToLower();
-               return extension.Length > 0 && (Thumbnail.IMAGE_MEDIA_FILTER + ".").Contains(extension + ".");
+               return Thumbnail.HasExtensionIn(file, Thumbnail.IMAGE_MEDIA_FILTER);
           }
      }
 }
