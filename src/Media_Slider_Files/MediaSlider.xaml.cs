@@ -192,14 +192,8 @@ namespace JalvoTix.Media_Slider_Files
             HideMediaControls();
 
             // Loading waits for Loaded so ActualWidth is known when the column widths are set from
-            // it. The handler removes itself, so a control that is loaded again adds nothing twice.
-            RoutedEventHandler addOnFirstLoad = null;
-            addOnFirstLoad = (sender, args) =>
-                             {
-                                 Loaded -= addOnFirstLoad;
-                                 AddMediaFromDirectory(mediaDirectory);
-                             };
-            Loaded += addOnFirstLoad;
+            // it.
+            AddOnFirstLoad(() => AddMediaFromDirectory(mediaDirectory));
 
         }
 
@@ -209,13 +203,7 @@ namespace JalvoTix.Media_Slider_Files
             IntializeProperties();
             InitializeTimerMethods();
             HideMediaControls();
-            RoutedEventHandler addOnFirstLoad = null;
-            addOnFirstLoad = (sender, args) =>
-                             {
-                                 Loaded -= addOnFirstLoad;
-                                 AddSingleFile(file.FullName);
-                             };
-            Loaded += addOnFirstLoad;
+            AddOnFirstLoad(() => AddSingleFile(file.FullName));
         }
 
         #endregion Constructors
@@ -418,6 +406,21 @@ namespace JalvoTix.Media_Slider_Files
             ADD_ELEMENTS_TIMER.Tick += AddElementsTimerOnTick;
             ELEMENT_BACKGROUND_LOADER.ElementLoaded += ElementBackgroundLoaderOnElementLoaded;
 
+        }
+
+        /// <summary>
+        /// Runs addMedia at the first Loaded only, so a control that is loaded again adds nothing
+        /// twice.
+        /// </summary>
+        private void AddOnFirstLoad(Action addMedia)
+        {
+            RoutedEventHandler onFirstLoad = null;
+            onFirstLoad = (sender, args) =>
+                          {
+                              Loaded -= onFirstLoad;
+                              addMedia();
+                          };
+            Loaded += onFirstLoad;
         }
 
         private void IntializeProperties()
