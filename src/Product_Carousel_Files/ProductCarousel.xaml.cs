@@ -170,10 +170,9 @@ namespace JalvoTix.Product_Carousel_Files
             {
                 // Star sizing makes only the proportion matter. With ratio 0.3 the columns become
                 // 0.3* and 0.7*, a 30/70 split at any width, even before the first layout pass.
-                double colOne = _carouselRatio;
-                ColumnDefinition c1 = new ColumnDefinition() { Width = new GridLength(colOne, GridUnitType.Star) };
+                ColumnDefinition c1 = new ColumnDefinition() { Width = new GridLength(_carouselRatio, GridUnitType.Star) };
                 ProductCarouselGrid.ColumnDefinitions.Add(c1);
-                ColumnDefinition c2 = new ColumnDefinition() { Width = new GridLength(1 - colOne, GridUnitType.Star) };
+                ColumnDefinition c2 = new ColumnDefinition() { Width = new GridLength(1 - _carouselRatio, GridUnitType.Star) };
                 ProductCarouselGrid.ColumnDefinitions.Add(c2);
                 Grid.SetColumn(MediaSlider, 1);
                 Grid.SetRow(MediaSlider, 0);
@@ -188,10 +187,9 @@ namespace JalvoTix.Product_Carousel_Files
             }
             else if (_orientation.Equals(CarouselOrientation.Horizontal))
             {
-                double rowOne = _carouselRatio;
-                RowDefinition r1 = new RowDefinition() { Height = new GridLength(rowOne, GridUnitType.Star) };
+                RowDefinition r1 = new RowDefinition() { Height = new GridLength(_carouselRatio, GridUnitType.Star) };
                 ProductCarouselGrid.RowDefinitions.Add(r1);
-                RowDefinition r2 = new RowDefinition() { Height = new GridLength(1 - rowOne, GridUnitType.Star) };
+                RowDefinition r2 = new RowDefinition() { Height = new GridLength(1 - _carouselRatio, GridUnitType.Star) };
                 ProductCarouselGrid.RowDefinitions.Add(r2);
                 Grid.SetColumn(MediaSlider, 0);
                 Grid.SetRow(MediaSlider, 1);
