@@ -27,7 +27,7 @@ namespace JalvoTix.Media_Slider_Files
         private readonly Queue<FrameworkElement> UNLOADED_ELEMENTS = new Queue<FrameworkElement>();
         private readonly DispatcherTimer ADD_ELEMENTS_TIMER = new DispatcherTimer() {Interval = TimeSpan.FromMilliseconds(100)};
 
-        private BackgroundLoader ELEMENT_BACKGROUND_LOADER = new BackgroundLoader();
+        private BackgroundLoader _elementBackgroundLoader = new BackgroundLoader();
 
         /// <summary>
         /// Horizontal offset of the grid in pixels. It stays at 0 or below and is clamped between
@@ -262,15 +262,13 @@ namespace JalvoTix.Media_Slider_Files
         {
             // The loader is replaced, not reused, so images still loading for the old content do
             // not land in the new columns. The new instance needs its handler attached again.
-            ELEMENT_BACKGROUND_LOADER.CancelWorker();
-            ELEMENT_BACKGROUND_LOADER = new BackgroundLoader();
-            ELEMENT_BACKGROUND_LOADER.ElementLoaded += ElementBackgroundLoaderOnElementLoaded;
+            _elementBackgroundLoader.CancelWorker();
+            _elementBackgroundLoader = new BackgroundLoader();
+            _elementBackgroundLoader.ElementLoaded += ElementBackgroundLoaderOnElementLoaded;
             UNLOADED_ELEMENTS.Clear();
             ADD_ELEMENTS_TIMER.Stop();
 
-            UNLOADED_ELEMENTS.Clear();
-
-            var mediaElements = MediaGrid.Children.OfType<MediaElement>().Select(child => child);
+            var mediaElements = MediaGrid.Children.OfType<MediaElement>();
             // Each video is stopped and its Source cleared before the children are removed, so
             // playback ends and the media is released.
             foreach (var child in mediaElements)
@@ -286,8 +284,6 @@ namespace JalvoTix.Media_Slider_Files
             _sliderTarget = 0;
             _numColumns = 0;
             RefreshMediaSlider();
-            UNLOADED_ELEMENTS.Clear();
-
         }
 
         /// <summary>
@@ -404,7 +400,7 @@ namespace JalvoTix.Media_Slider_Files
         private void InitializeTimerMethods()
         {
             ADD_ELEMENTS_TIMER.Tick += AddElementsTimerOnTick;
-            ELEMENT_BACKGROUND_LOADER.ElementLoaded += ElementBackgroundLoaderOnElementLoaded;
+            _elementBackgroundLoader.ElementLoaded += ElementBackgroundLoaderOnElementLoaded;
 
         }
 
@@ -530,7 +526,7 @@ namespace JalvoTix.Media_Slider_Files
                     MediaGrid.ColumnDefinitions.Add(new ColumnDefinition {Width = new GridLength(ActualWidth)});
                     // The column index is reserved now, before the image loads in the background,
                     // so images keep their file order even when they finish loading out of order.
-                    ELEMENT_BACKGROUND_LOADER.AddImageToQueue(path, _numColumns++);
+                    _elementBackgroundLoader.AddImageToQueue(path, _numColumns++);
                     return;
                 }
                 case ".video":
@@ -768,21 +764,21 @@ namespace JalvoTix.Media_Slider_Files
 
             // Column index now in view. After the snap above the target is a whole multiple of
             // ActualWidth, so the (int) casts below see a whole number.
-            double file = (_sliderTarget/ActualWidth)*-1;
+            double column = (_sliderTarget/ActualWidth)*-1;
             bool webBrowserInView = false;
 
             foreach (object child in MediaGrid.Children)
             {
                 if (child is MediaElement)
                 {
-                    var tempChild = child as MediaElement;
-                    if (Grid.GetColumn(tempChild) == (int) file)
+                    var mediaElement = child as MediaElement;
+                    if (Grid.GetColumn(mediaElement) == (int) column)
                     {
                         // Volume is reset to 1 only when the column changes, so a mute set with
                         // the volume button lasts when the same column is snapped again.
-                        if ((int) file != _previousColumnNumber)
-                            tempChild.Volume = 1;
-                        tempChild.Play();
+                        if ((int) column != _previousColumnNumber)
+                            mediaElement.Volume = 1;
+                        mediaElement.Play();
                         if (MediaStarted != null)
                             MediaStarted(this, new EventArgs());
 
@@ -793,14 +789,14 @@ namespace JalvoTix.Media_Slider_Files
                     {
                         // Every video outside the current column is muted, paused and set back to
                         // 0.1 s, so only the video in view plays or is heard.
-                        tempChild.Volume = 0;
-                        tempChild.Pause();
+                        mediaElement.Volume = 0;
+                        mediaElement.Pause();
                         if (MediaStopped != null)
                             MediaStopped(this, new EventArgs());
-                        tempChild.Position = TimeSpan.FromSeconds(.1);
+                        mediaElement.Position = TimeSpan.FromSeconds(.1);
                     }
                 }
-                else if (child is WebBrowser && Grid.GetColumn((WebBrowser)child) == (int)file)
+                else if (child is WebBrowser && Grid.GetColumn((WebBrowser)child) == (int)column)
                 {
                     webBrowserInView = true;
                 }
@@ -811,7 +807,7 @@ namespace JalvoTix.Media_Slider_Files
             if (webBrowserInView && WebBrowserFocused != null)
                 WebBrowserFocused(this, new EventArgs());
 
-            _previousColumnNumber = (int) file;
+            _previousColumnNumber = (int) column;
 
             if (animate)
             {
