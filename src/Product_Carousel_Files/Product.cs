@@ -26,17 +26,17 @@ namespace JalvoTix.Product_Carousel_Files
     /// <summary>
     /// Constructs a product from the given values.
     /// </summary>
-    /// <param name="cont">The paths of the product's content.</param>
-    /// <param name="thumb">The thumbnail image.</param>
-    /// <param name="selThumb">The thumbnail image shown when selected.</param>
-    /// <param name="ind">The product's index.</param>
-    public Product(string[] cont, BitmapImage thumb, BitmapImage selThumb, int ind)
+    /// <param name="contentPaths">The paths of the product's content.</param>
+    /// <param name="thumbnail">The thumbnail image.</param>
+    /// <param name="selectedThumbnail">The thumbnail image shown when selected.</param>
+    /// <param name="index">The product's index.</param>
+    public Product(string[] contentPaths, BitmapImage thumbnail, BitmapImage selectedThumbnail, int index)
     {
       // The array is kept by reference, so later changes by the caller show here.
-      ContentPaths = cont;
-      Thumbnail = thumb;
-      SelectedThumbnail = selThumb;
-      Index = ind;
+      ContentPaths = contentPaths;
+      Thumbnail = thumbnail;
+      SelectedThumbnail = selectedThumbnail;
+      Index = index;
     }
   }
 }

@@ -121,29 +121,26 @@ namespace JalvoTix.Product_Carousel_Files
                     // is still loaded from PRODUCTS below, so both hold the same products.
                     BitmapImage unSelected = new BitmapImage(new Uri(dir + "/UnselectedThumbnail.png"));
                     BitmapImage selected = new BitmapImage(new Uri(dir + "/SelectedThumbnail.png"));
-                    DirectoryInfo dirinfo = new DirectoryInfo(dir + "/Content");
-                    FileInfo[] files = dirinfo.GetFiles();
+                    FileInfo[] files = new DirectoryInfo(dir + "/Content").GetFiles();
                     // Hidden files are left out of a product's content.
-                    IEnumerable<FileInfo> query = files.Select(f => f).Where(f => (f.Attributes & FileAttributes.Hidden) == 0);
-                    PRODUCTS.Add(new Product(query.Select(f => f.FullName).ToArray(), unSelected, selected, i++));
+                    IEnumerable<FileInfo> visibleFiles = files.Where(f => (f.Attributes & FileAttributes.Hidden) == 0);
+                    PRODUCTS.Add(new Product(visibleFiles.Select(f => f.FullName).ToArray(), unSelected, selected, i++));
                 }
 
                 //close button
-                BitmapImage closeimg;
                 // The close and minimize entries are added only when their files exist, after all
                 // product folders.
                 if (File.Exists(ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close"))
                 {
-                    closeimg = ImageHelperLib.LoadBitmapSafely(new Uri(ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close"), true);
-                    PRODUCTS.Add(new Product(new string[] { ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close" }, closeimg, closeimg, i++));
+                    BitmapImage closeImage = ImageHelperLib.LoadBitmapSafely(new Uri(ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close"), true);
+                    PRODUCTS.Add(new Product(new string[] { ContentDirectory + "/LookAndFeel/Buttons/CloseButton.close" }, closeImage, closeImage, i++));
                 }
 
                 //minimize button
-                BitmapImage minimizeimg;
                 if (File.Exists(ContentDirectory + "/LookAndFeel/Buttons/MinimizeButton.minimize"))
                 {
-                    minimizeimg = ImageHelperLib.LoadBitmapSafely(new Uri(ContentDirectory + "/LookAndFeel/Buttons/MinimizeButton.minimize"), true);
-                    PRODUCTS.Add(new Product(new string[] { ContentDirectory + "/LookAndFeel/Buttons/MinimizeButton.minimize" }, minimizeimg, minimizeimg, i));
+                    BitmapImage minimizeImage = ImageHelperLib.LoadBitmapSafely(new Uri(ContentDirectory + "/LookAndFeel/Buttons/MinimizeButton.minimize"), true);
+                    PRODUCTS.Add(new Product(new string[] { ContentDirectory + "/LookAndFeel/Buttons/MinimizeButton.minimize" }, minimizeImage, minimizeImage, i));
                 }
             }
             catch (Exception e)
@@ -170,10 +167,8 @@ namespace JalvoTix.Product_Carousel_Files
             {
                 // Star sizing makes only the proportion matter. With ratio 0.3 the columns become
                 // 0.3* and 0.7*, a 30/70 split at any width, even before the first layout pass.
-                ColumnDefinition c1 = new ColumnDefinition() { Width = new GridLength(_carouselRatio, GridUnitType.Star) };
-                ProductCarouselGrid.ColumnDefinitions.Add(c1);
-                ColumnDefinition c2 = new ColumnDefinition() { Width = new GridLength(1 - _carouselRatio, GridUnitType.Star) };
-                ProductCarouselGrid.ColumnDefinitions.Add(c2);
+                ProductCarouselGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(_carouselRatio, GridUnitType.Star) });
+                ProductCarouselGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1 - _carouselRatio, GridUnitType.Star) });
                 Grid.SetColumn(MediaSlider, 1);
                 Grid.SetRow(MediaSlider, 0);
                 Grid.SetColumn(TouchCarousel, 0);
@@ -187,10 +182,8 @@ namespace JalvoTix.Product_Carousel_Files
             }
             else if (_orientation.Equals(CarouselOrientation.Horizontal))
             {
-                RowDefinition r1 = new RowDefinition() { Height = new GridLength(_carouselRatio, GridUnitType.Star) };
-                ProductCarouselGrid.RowDefinitions.Add(r1);
-                RowDefinition r2 = new RowDefinition() { Height = new GridLength(1 - _carouselRatio, GridUnitType.Star) };
-                ProductCarouselGrid.RowDefinitions.Add(r2);
+                ProductCarouselGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(_carouselRatio, GridUnitType.Star) });
+                ProductCarouselGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1 - _carouselRatio, GridUnitType.Star) });
                 Grid.SetColumn(MediaSlider, 0);
                 Grid.SetRow(MediaSlider, 1);
                 Grid.SetColumn(TouchCarousel, 0);
@@ -204,8 +197,7 @@ namespace JalvoTix.Product_Carousel_Files
             }
             else if (_orientation.Equals(CarouselOrientation.Hidden))
             {
-                ColumnDefinition c = new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) };
-                ProductCarouselGrid.ColumnDefinitions.Add(c);
+                ProductCarouselGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
                 Grid.SetColumn(MediaSlider, 0);
                 Grid.SetRow(MediaSlider, 0);
                 //arrange
@@ -334,8 +326,7 @@ namespace JalvoTix.Product_Carousel_Files
         {
             // Keeps the overlay's width at the carousel's share of the control: 1000 × 0.3 gives
             // 300.
-            double colOne = ActualWidth * _carouselRatio;
-            HideCarouselGrid.Width = colOne;
+            HideCarouselGrid.Width = ActualWidth * _carouselRatio;
         }
 
         private void MediaSlider_WebBrowserFocused(object sender, EventArgs e)

@@ -339,7 +339,7 @@ namespace JalvoTix.Product_Carousel_Files
                 {
                     File.Delete(xmlFilePath);
                 }
-                var ws = new XmlWriterSettings {Indent = true, IndentChars = ("    "), NewLineChars = "\r\n", NewLineHandling = NewLineHandling.Replace};
+                var ws = new XmlWriterSettings {Indent = true, IndentChars = "    ", NewLineChars = "\r\n", NewLineHandling = NewLineHandling.Replace};
                 using (var writer = XmlWriter.Create(xmlFilePath, ws))
                 {
                     writer.WriteStartDocument();
@@ -364,7 +364,7 @@ namespace JalvoTix.Product_Carousel_Files
                     MessageBox.Show("Setting saved successfully");
                 }
             }
-            catch(System.Exception e)
+            catch(Exception e)
             {
                 // Any failure, such as a missing folder, is reported here and not thrown. This
                 // lets InitializeSettingsView still push settings after a failed first save.
