@@ -5,9 +5,9 @@ namespace JalvoTix.Thumbnail_Grid_Files
      /// </summary>
      public interface IThumbnailGrid
      {
-          void ShowSelector(string s);
+          void ShowSelector(string directory);
           void HideSelector();
-          void CreateMediaSlider(string directory, Thumbnail t);
+          void CreateMediaSlider(string directory, Thumbnail thumbnail);
           void UpdateThumbnailFiles();
           void UpdateSettings();
           void ShowEditing();

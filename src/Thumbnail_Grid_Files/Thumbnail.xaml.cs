@@ -12,10 +12,10 @@ namespace JalvoTix.Thumbnail_Grid_Files
           private readonly IThumbnailGrid THUMB_INTERFACE;
           internal const string IMAGE_MEDIA_FILTER = ".jpg.png.tiff";
 
-          public Thumbnail(IThumbnailGrid itg, string directory)
+          public Thumbnail(IThumbnailGrid thumbnailGrid, string directory)
           {
                InitializeComponent();
-               THUMB_INTERFACE = itg;
+               THUMB_INTERFACE = thumbnailGrid;
                MY_DIRECTORY = directory;
                this.SetThumb();
           }
@@ -30,23 +30,23 @@ namespace JalvoTix.Thumbnail_Grid_Files
                if(files.Length == 0) // Dir is empty
                     return;
 
-               foreach(string s in files)
+               foreach(string file in files)
                {
                     if(!hasSetThumb) // First Thumbnailable display item is set as the main thumbnail
                     {
                          // Checks for media files
-                         if(HasExtensionIn(s, IMAGE_MEDIA_FILTER))
+                         if(HasExtensionIn(file, IMAGE_MEDIA_FILTER))
                          {
                               hasSetThumb = true;
-                              BitmapImage b = new BitmapImage();
-                              b.BeginInit();
-                              b.UriSource = new Uri(s, UriKind.Absolute);
+                              BitmapImage thumbnailImage = new BitmapImage();
+                              thumbnailImage.BeginInit();
+                              thumbnailImage.UriSource = new Uri(file, UriKind.Absolute);
                               // OnLoad reads the whole file during EndInit and then releases it,
                               // so the folder's image files are not held open while the preview is
                               // shown.
-                              b.CacheOption = BitmapCacheOption.OnLoad;
-                              b.EndInit();
-                              MyImage.Source = b;
+                              thumbnailImage.CacheOption = BitmapCacheOption.OnLoad;
+                              thumbnailImage.EndInit();
+                              MyImage.Source = thumbnailImage;
 
                               // The overlay is the clickable layer over the preview, so it is
                               // shown only once an image has been loaded.

@@ -59,12 +59,12 @@ namespace JalvoTix.Thumbnail_Grid_Files
             WIDTH = width;
             HEIGHT = height;
 
-            object convertFromString =
+            object backgroundColor =
                 ColorConverter.ConvertFromString(ThumbnailGridSettings.Default.BackgroundFillColor);
 
-            if (convertFromString != null)
+            if (backgroundColor != null)
             {
-                ThumbGrid.Background = new SolidColorBrush((Color) convertFromString);
+                ThumbGrid.Background = new SolidColorBrush((Color) backgroundColor);
             }
 
             // Order matters: the settings view must exist before CheckForFolders shows the folder
@@ -249,7 +249,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
             _screenSaver.Height = HEIGHT;
             // Fill stretches each image to exactly WIDTH by HEIGHT, ignoring its aspect ratio.
             _screenSaver.Stretch = Stretch.Fill;
-            _screenSaver.MouseUp += new MouseButtonEventHandler(screenSaver_MouseUp);
+            _screenSaver.MouseUp += screenSaver_MouseUp;
             _screenSaverBackground.Width = WIDTH;
             _screenSaverBackground.Height = HEIGHT;
             // An opaque white rectangle behind the image, so the grid does not show through
@@ -269,10 +269,6 @@ namespace JalvoTix.Thumbnail_Grid_Files
             _touchImage.Width = WIDTH / 6.5;
             _touchImage.Height = HEIGHT;
             _touchImage.Stretch = Stretch.Uniform;
-            MainCanvas.Width = WIDTH;
-            MainCanvas.Height = HEIGHT;
-            Scrollviewer.Width = WIDTH;
-            Scrollviewer.Height = HEIGHT;
         }
 
         /// <summary>
@@ -312,12 +308,12 @@ namespace JalvoTix.Thumbnail_Grid_Files
             ThumbGrid.RowDefinitions.Clear();
             ThumbGrid.ColumnDefinitions.Clear();
 
-            object convertFromString =
+            object backgroundColor =
                 ColorConverter.ConvertFromString(ThumbnailGridSettings.Default.BackgroundFillColor);
 
-            if (convertFromString != null)
+            if (backgroundColor != null)
             {
-                ThumbGrid.Background = new SolidColorBrush((Color) convertFromString);
+                ThumbGrid.Background = new SolidColorBrush((Color) backgroundColor);
             }
 
             CheckForFolders();
@@ -334,9 +330,9 @@ namespace JalvoTix.Thumbnail_Grid_Files
         {
             _screenSaverImages = new List<BitmapImage>();
 
-            foreach (string s in _directories)
+            foreach (string directory in _directories)
             {
-                string[] fileNames = Directory.GetFiles(s);
+                string[] fileNames = Directory.GetFiles(directory);
                 bool found = false;
 
                 if (fileNames.Length == 0)
@@ -344,21 +340,21 @@ namespace JalvoTix.Thumbnail_Grid_Files
 
                 foreach (string fileName in fileNames)
                 {
-                    if (found == false)
+                    if (!found)
                     {
-                        if (Thumbnail.HasExtensionIn(fileName, IMAGE_MEDIA_FILTER) == true)
+                        if (Thumbnail.HasExtensionIn(fileName, IMAGE_MEDIA_FILTER))
                         {
                             found = true;
 
-                            var screenBa = new BitmapImage();
-                            screenBa.BeginInit();
-                            screenBa.UriSource = new Uri(fileName, UriKind.Absolute);
+                            var screenSaverImage = new BitmapImage();
+                            screenSaverImage.BeginInit();
+                            screenSaverImage.UriSource = new Uri(fileName, UriKind.Absolute);
                             // OnLoad reads the whole file during EndInit, so the file is not held
                             // open afterwards.
-                            screenBa.CacheOption = BitmapCacheOption.OnLoad;
-                            screenBa.EndInit();
+                            screenSaverImage.CacheOption = BitmapCacheOption.OnLoad;
+                            screenSaverImage.EndInit();
 
-                            _screenSaverImages.Add(screenBa);
+                            _screenSaverImages.Add(screenSaverImage);
                         }
                     }
                 }
@@ -369,16 +365,16 @@ namespace JalvoTix.Thumbnail_Grid_Files
         /// Bring up a media slider when clicked.
         /// </summary>
         /// <param name="directory">The directory of the thumbnail clicked</param>
-        /// <param name="t">The thumbnail clicked.</param>
-        public void CreateMediaSlider(string directory, Thumbnail t)
+        /// <param name="thumbnail">The thumbnail clicked.</param>
+        public void CreateMediaSlider(string directory, Thumbnail thumbnail)
         {
             StopCoverTimer();
 
             // The thumbnail's top-left corner in canvas coordinates, after any scroll offset, so
             // the slider grows from where the thumbnail appears on screen.
-            var relativePoint = t.TransformToAncestor(MainCanvas).Transform(new Point(0, 0));
+            var relativePoint = thumbnail.TransformToAncestor(MainCanvas).Transform(new Point(0, 0));
 
-            AddMediaSlider(directory, relativePoint.X, relativePoint.Y, t.ActualWidth, t.ActualHeight);
+            AddMediaSlider(directory, relativePoint.X, relativePoint.Y, thumbnail.ActualWidth, thumbnail.ActualHeight);
         }
 
         /// <summary>
@@ -418,15 +414,15 @@ namespace JalvoTix.Thumbnail_Grid_Files
         /// <summary>
         /// Make the MediaSlider grow from the point the user clicked it
         /// </summary>
-        /// <param name="ms">The created media slider</param>
+        /// <param name="mediaSlider">The created media slider</param>
         /// <param name="fromX">Where it was clicked (x)</param>
         /// <param name="fromY">Where it was clicked (y)</param>
         /// <param name="fromWidth">Width of object it was clicked in</param>
         /// <param name="fromHeight">Height of object it was clicked in</param>
-        private void GrowMediaSlider(MediaSlider ms, double fromX, double fromY, double fromWidth, double fromHeight)
+        private void GrowMediaSlider(MediaSlider mediaSlider, double fromX, double fromY, double fromWidth, double fromHeight)
         {
             // Added last to the canvas so it covers the grid and the screensaver.
-            MainCanvas.Children.Add(ms);
+            MainCanvas.Children.Add(mediaSlider);
 
             System.Threading.Thread.Sleep(100);
 
@@ -442,10 +438,10 @@ namespace JalvoTix.Thumbnail_Grid_Files
             dblfromy.EasingFunction = ease;
             dblfromx.EasingFunction = ease;
 
-            ms.BeginAnimation(HeightProperty, dblheight);
-            ms.BeginAnimation(WidthProperty, dblwidth);
-            ms.BeginAnimation(Canvas.LeftProperty, dblfromx);
-            ms.BeginAnimation(Canvas.TopProperty, dblfromy);
+            mediaSlider.BeginAnimation(HeightProperty, dblheight);
+            mediaSlider.BeginAnimation(WidthProperty, dblwidth);
+            mediaSlider.BeginAnimation(Canvas.LeftProperty, dblfromx);
+            mediaSlider.BeginAnimation(Canvas.TopProperty, dblfromy);
         }
 
         /// <summary>
@@ -470,8 +466,8 @@ namespace JalvoTix.Thumbnail_Grid_Files
                     {
                         if (MainCanvas.Children[i] is MediaSlider)
                         {
-                            var ms = (MediaSlider)MainCanvas.Children[i];
-                            ms.ClearSlider();
+                            var mediaSlider = (MediaSlider)MainCanvas.Children[i];
+                            mediaSlider.ClearSlider();
                             MainCanvas.Children.RemoveAt(i);
                         }
                     }
@@ -523,7 +519,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
         {
             try
             {
-                if (Directory.Exists(MEDIA_PATH) == false)
+                if (!Directory.Exists(MEDIA_PATH))
                     Directory.CreateDirectory(MEDIA_PATH);
 
                 if (Directory.GetDirectories(MEDIA_PATH).Length < ThumbnailGridSettings.Default.NumberOfThumbnails)
@@ -541,7 +537,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
                             newFolder = "0" + newFolder;
                         }
 
-                        Directory.CreateDirectory(@"C:/ProgramData/WELDETO Services/Thumbnail Grid/" + newFolder);
+                        Directory.CreateDirectory(MEDIA_PATH + "/" + newFolder);
                     }
                 }
 
@@ -559,8 +555,8 @@ namespace JalvoTix.Thumbnail_Grid_Files
                         // without asking.
                         if (fileNames.Length >= 2)
                         {
-                            var fi = new FileInfo(fileNames[0]);
-                            var si = new FileInfo(fileNames[1]);
+                            var firstFile = new FileInfo(fileNames[0]);
+                            var secondFile = new FileInfo(fileNames[1]);
 
                             MessageBoxResult result = MessageBoxResult.Cancel;
 
@@ -569,7 +565,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
                                 result = MessageBox.Show("Are you sure you want to delete directory " +
                                                          foldersAtRun[Directory.GetDirectories(MEDIA_PATH).Length - 1] +
                                                          "?\n\n" +
-                                                         "It contains: \n\n" + fi.Name + "\n\n" + si.Name, "Are you sure?",
+                                                         "It contains: \n\n" + firstFile.Name + "\n\n" + secondFile.Name, "Are you sure?",
                                     MessageBoxButton.YesNo, MessageBoxImage.Warning);
                             }
                             catch (Exception)
@@ -678,9 +674,9 @@ namespace JalvoTix.Thumbnail_Grid_Files
                 var col = new ColumnDefinition {Width = new GridLength(thumbWidth)};
                 ThumbGrid.ColumnDefinitions.Add(col);
 
-                var col2 = new ColumnDefinition();
-                col2.Width = new GridLength(ThumbnailGridSettings.Default.PaddingSize);
-                ThumbGrid.ColumnDefinitions.Add(col2);
+                var paddingColumn = new ColumnDefinition();
+                paddingColumn.Width = new GridLength(ThumbnailGridSettings.Default.PaddingSize);
+                ThumbGrid.ColumnDefinitions.Add(paddingColumn);
             }
 
             var lastCol = new ColumnDefinition();
@@ -699,9 +695,9 @@ namespace JalvoTix.Thumbnail_Grid_Files
                 var row = new RowDefinition {Height = new GridLength(thumbHeight)};
                 ThumbGrid.RowDefinitions.Add(row);
 
-                var row2 = new RowDefinition();
-                row2.Height = new GridLength(ThumbnailGridSettings.Default.PaddingSize);
-                ThumbGrid.RowDefinitions.Add(row2);
+                var paddingRow = new RowDefinition();
+                paddingRow.Height = new GridLength(ThumbnailGridSettings.Default.PaddingSize);
+                ThumbGrid.RowDefinitions.Add(paddingRow);
             }
 
             var lastRow = new RowDefinition {Height = new GridLength(thumbHeight)};
@@ -725,12 +721,12 @@ namespace JalvoTix.Thumbnail_Grid_Files
 
             foreach (string directory in _directories)
             {
-                var t = new Thumbnail(this, directory);
+                var thumbnail = new Thumbnail(this, directory);
 
-                Grid.SetColumnSpan(t, 1);
-                Grid.SetRowSpan(t, 1);
-                Grid.SetColumn(t, column);
-                Grid.SetRow(t, row);
+                Grid.SetColumnSpan(thumbnail, 1);
+                Grid.SetRowSpan(thumbnail, 1);
+                Grid.SetColumn(thumbnail, column);
+                Grid.SetRow(thumbnail, row);
 
                 // With 4 columns the thumbnail columns are 1, 3, 5, 7; after 7 the column wraps to
                 // 1.
@@ -746,7 +742,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
 
                 count++;
 
-                ThumbGrid.Children.Add(t);
+                ThumbGrid.Children.Add(thumbnail);
             }
         }
 
@@ -845,8 +841,7 @@ namespace JalvoTix.Thumbnail_Grid_Files
             {
                 try
                 {
-                    BitmapImage image = _screenSaverImages[_screenSaverCounter];
-                    _screenSaver.Source = image;
+                    _screenSaver.Source = _screenSaverImages[_screenSaverCounter];
                 }
                 catch (Exception)
                 {
@@ -897,11 +892,11 @@ namespace JalvoTix.Thumbnail_Grid_Files
 
                 // The cast relies on AddThumbsToGrid adding only Thumbnails to ThumbGrid. Each
                 // call is wrapped separately so that one failure does not skip the rest.
-                foreach (Thumbnail t in ThumbGrid.Children)
+                foreach (Thumbnail thumbnail in ThumbGrid.Children)
                 {
                     try
                     {
-                        t.EditingModeEnabled(_thumbEditingMode);
+                        thumbnail.EditingModeEnabled(_thumbEditingMode);
                     }
                     catch (Exception)
                     {
@@ -913,11 +908,11 @@ namespace JalvoTix.Thumbnail_Grid_Files
                 _thumbEditingMode = false;
                 StartCoverTimer();
 
-                foreach (Thumbnail t in ThumbGrid.Children)
+                foreach (Thumbnail thumbnail in ThumbGrid.Children)
                 {
                     try
                     {
-                        t.EditingModeEnabled(_thumbEditingMode);
+                        thumbnail.EditingModeEnabled(_thumbEditingMode);
                     }
                     catch (Exception)
                     {
@@ -948,12 +943,12 @@ namespace JalvoTix.Thumbnail_Grid_Files
         /// Shows the Thumbnail Selector where we pick
         /// out an image for our thumbnail from a ScrollViewer
         /// </summary>
-        /// <param name="s"></param>
-        public void ShowSelector(string s)
+        /// <param name="directory">The folder of the thumbnail being edited.</param>
+        public void ShowSelector(string directory)
         {
             // The directory is set before UpdateImage, which the selector uses to load images for
             // that folder.
-            _thumbnailSelector.ThumbnailDirectory = s;
+            _thumbnailSelector.ThumbnailDirectory = directory;
             _thumbnailSelector.UpdateImage();
             HideScreenSaver();
             StopCoverTimer();

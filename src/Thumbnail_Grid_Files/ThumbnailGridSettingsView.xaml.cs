@@ -12,10 +12,10 @@ namespace JalvoTix.Thumbnail_Grid_Files
      {
           private readonly IThumbnailGrid THUMB_INTERFACE;
 
-          public ThumbnailGridSettingsView(IThumbnailGrid itg)
+          public ThumbnailGridSettingsView(IThumbnailGrid thumbnailGrid)
           {
                InitializeComponent();
-               THUMB_INTERFACE = itg;
+               THUMB_INTERFACE = thumbnailGrid;
 
                BackgroundFillColorTextBox.Text = ThumbnailGridSettings.Default.BackgroundFillColor;
                BorderSizeTextBox.Text = ThumbnailGridSettings.Default.BorderSize.ToString();

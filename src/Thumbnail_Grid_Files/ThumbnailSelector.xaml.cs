@@ -21,10 +21,10 @@ namespace JalvoTix.Thumbnail_Grid_Files
           /// </summary>
           public string ThumbnailDirectory;
 
-          public ThumbnailSelector(IThumbnailGrid itg)
+          public ThumbnailSelector(IThumbnailGrid thumbnailGrid)
           {
                InitializeComponent();
-               THUMB_INTERFACE = itg;
+               THUMB_INTERFACE = thumbnailGrid;
           }
 
           /// <summary>
